@@ -1,0 +1,80 @@
+using System;
+
+namespace AuthSdkWrapper
+{
+    /// <summary>
+    /// Subclasses receive native sign-in and authentication events through the protected handlers;
+    /// the internal Call methods forward each event unchanged.
+    /// </summary>
+    public abstract class MclAuthWrapper : IDisposable
+    {
+        unsafe AuthSdk.IMclAuth* m_sdk;
+        unsafe DelegateWrapper* m_delegate;
+
+        protected abstract void OnLoginFinish(int code);
+        protected abstract void OnLoseConnection(int info, int code);
+        protected abstract void OnLogoutFinish(int code);
+        protected abstract void OnMakeAuthenticationFinish(ulong gameId, int code);
+        protected abstract void OnLog(string log, int level);
+        protected abstract void OnRecv(int proto, string response);
+        protected abstract void OnReConnect();
+
+        private void vt() { }
+
+        internal void CallOnLoginFinish(int code)
+        {
+            OnLoginFinish(code);
+        }
+        internal void CallOnLoseConnection(int info, int code)
+        {
+            this.OnLoseConnection(info, code);
+        }
+        internal void CallOnLogoutFinish(int code)
+        {
+            this.OnLogoutFinish(code);
+        }
+        internal void CallOnMakeAuthenticationFinish(ulong gameId, int code)
+        {
+            this.OnMakeAuthenticationFinish(gameId, code);
+        }
+        /// <summary>
+        /// The pointer must reference zero-terminated native text that stays valid during this
+        /// call.
+        /// </summary>
+        internal unsafe void CallOnLog(sbyte* pBuffer, int level)
+        {
+            // Copies bytes up to the first zero byte, decoded with the system's default ANSI code
+            // page.
+            string log = new string(pBuffer);
+            this.OnLog(log, level);
+        }
+        internal unsafe void CallOnRecv(int proto, sbyte* response)
+        {
+            string responseBuffer = new string(response);
+            this.OnRecv(proto, responseBuffer);
+        }
+
+
+        #region IDispose
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing == false)
+            {
+                GC.SuppressFinalize(this);
+            }
+        }
+
+        /// <summary>
+        /// Runs disposal once explicitly, then stops finalization.
+        /// </summary>
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        #endregion
+    }
+
+}
