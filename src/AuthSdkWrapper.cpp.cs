@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 
 namespace AuthSdkWrapper
 {
@@ -53,6 +54,10 @@ namespace AuthSdkWrapper
             string responseBuffer = new string(response);
             this.OnRecv(proto, responseBuffer);
         }
+        internal void CallOnReConnect()
+        {
+            this.OnReConnect();
+        }
 
 
         #region IDispose
@@ -75,6 +80,49 @@ namespace AuthSdkWrapper
         }
 
         #endregion
+    }
+    /// <summary>
+    /// The delegate that the native SDK calls back; hands each event to its owner.
+    /// </summary>
+    public unsafe struct DelegateWrapper
+    {
+        GCHandle m_owner;
+        public DelegateWrapper(MclAuthWrapper owner)
+        {
+            m_owner = GCHandle.Alloc(owner);
+        }
+        MclAuthWrapper Owner
+        {
+            get { return (MclAuthWrapper)m_owner.Target; }
+        }
+        public void OnLoginFinish(int code)
+        {
+            this.Owner.CallOnLoginFinish(code);
+        }
+        public void OnLoseConnection(int info, int code)
+        {
+            this.Owner.CallOnLoseConnection(info, code);
+        }
+        public void OnLogoutFinish(int code)
+        {
+            this.Owner.CallOnLogoutFinish(code);
+        }
+        public void OnMakeAuthenticationFinish(ulong gameId, int code)
+        {
+            this.Owner.CallOnMakeAuthenticationFinish(gameId, code);
+        }
+        public void OnLog(sbyte* log, int level)
+        {
+            this.Owner.CallOnLog(log, level);
+        }
+        public void OnRecv(int proto, sbyte* response)
+        {
+            this.Owner.CallOnRecv(proto, response);
+        }
+        public void OnReConnect()
+        {
+            this.Owner.CallOnReConnect();
+        }
     }
 
 }
