@@ -82,7 +82,7 @@ namespace AuthSdkWrapper
         #endregion
     }
     /// <summary>
-    /// The delegate that the native SDK calls back; hands each event to its owner.
+    /// The delegate that the native SDK calls back; it hands each event to its owner.
     /// </summary>
     public unsafe struct DelegateWrapper
     {
