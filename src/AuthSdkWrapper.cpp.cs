@@ -46,13 +46,11 @@ namespace AuthSdkWrapper
         {
             // Copies bytes up to the first zero byte, decoded with the system's default ANSI code
             // page.
-            string log = new string(pBuffer);
-            this.OnLog(log, level);
+            this.OnLog(new string(pBuffer), level);
         }
         internal unsafe void CallOnRecv(int proto, sbyte* response)
         {
-            string responseBuffer = new string(response);
-            this.OnRecv(proto, responseBuffer);
+            this.OnRecv(proto, new string(response));
         }
         internal void CallOnReConnect()
         {
