@@ -58,7 +58,7 @@ namespace AuthSdkWrapper
         }
 
 
-        #region IDispose
+        #region IDisposable
 
         protected virtual void Dispose(bool disposing)
         {
